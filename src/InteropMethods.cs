@@ -40,7 +40,7 @@ namespace InteropAssembly
         {
             int errStatus = 0;
             // Unmanaged buffer sized for one EntryPointDSRec. It is released and freed after the
-            // output is read.
+            // output is read, or before an error is thrown.
             IntPtr EPDPtr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(EntryPointDSRec)));
             
             // Reading the field forces the static constructor to load the runtime before the
@@ -50,7 +50,10 @@ namespace InteropAssembly
             // dependency.
             errStatus = LVRuntime.ReserveEntryPointDataSpaceFunc (0, LvClient.LVClient, EPDPtr);
             if (errStatus != 0)
+            {
+                Marshal.FreeHGlobal(EPDPtr);
                 LvClient.LVRuntimeInst.throwMissingDependencyException();
+            }
             List<Int32> createdDotNetCookies = new List<Int32>();
 		   
             // The last argument is the slot index, which must match the routine's data layout.
@@ -61,6 +64,8 @@ namespace InteropAssembly
             errStatus = LVRuntime.CallVIFromDllFunc (0, LvClient.LVClient, EPDPtr);
             if (errStatus != 0) 
             {
+                LVRuntime.ReleaseEntryPointDataSpaceFunc (0, LvClient.LVClient, EPDPtr);
+                Marshal.FreeHGlobal(EPDPtr);
                 VIAssemblyException lvException = new VIAssemblyException(Exceptionstrings.FailedinCopyDefForLVDLL);
                 throw lvException; 
             }
