@@ -43,9 +43,11 @@ namespace NationalInstruments.LabVIEW.Interop
             return 0;
         }
 
+        // Like the engine's native call, a failed routine is reported by a nonzero status.
         public static int CallVIFromDllFunc(int entryPoint, IntPtr client, IntPtr epd)
         {
-            Routine(entryPoint, client)(DataMarshal.Slots(epd));
+            try { Routine(entryPoint, client)(DataMarshal.Slots(epd)); }
+            catch (ArgumentOutOfRangeException) { return 1; }
             return 0;
         }
 
