@@ -59,7 +59,7 @@ namespace InteropAssembly
             // The last argument is the slot index, which must match the routine's data layout.
             DataMarshal.MarshalInputDbl (EPDPtr, input_1, 0);
             DataMarshal.MarshalInputDbl (EPDPtr, input_2, 5);
-            DataMarshal.MarshalInputEnum16 (EPDPtr, (System.Enum)operation, 13);
+            DataMarshal.MarshalInputEnum16 (EPDPtr, operation, 13);
             // Runs only after all three inputs have been written.
             errStatus = LVRuntime.CallVIFromDllFunc (0, LvClient.LVClient, EPDPtr);
             if (errStatus != 0) 
