@@ -66,8 +66,7 @@ namespace InteropAssembly
             {
                 LVRuntime.ReleaseEntryPointDataSpaceFunc (0, LvClient.LVClient, EPDPtr);
                 Marshal.FreeHGlobal(EPDPtr);
-                VIAssemblyException lvException = new VIAssemblyException(Exceptionstrings.FailedinCopyDefForLVDLL);
-                throw lvException; 
+                throw new VIAssemblyException(Exceptionstrings.FailedinCopyDefForLVDLL);
             }
             double result = DataMarshal.MarshalOutputDbl (EPDPtr, 4);
            
